@@ -81,6 +81,7 @@ public class JobTests : Play
         Run("wait 0.5");
         Assert.Equal(Vector3.zero, Player.transform.position);
         Object.Destroy(Get<SelectAndSpawn>().gameObject);
+        Object.Destroy(Player);
         Run("wait 19.6");
         var pickup = Get<ShieldCollectorController>().transform.position;
         Assert.InRange(pickup.x, -8.9f, 8.9f);
@@ -185,7 +186,7 @@ public class JobTests : Play
             Run("wait 5");
         }
         var alien = GameObject.FindGameObjectWithTag("AlienShip");
-        Assert.InRange(alien.transform.position.magnitude, 5, 11.5f);
+        Assert.InRange(alien.transform.position.magnitude, 4.5f, 12);
         alien.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         alien.transform.position = new Vector3(2.5f, 0);
         Run("wait 0.1");

@@ -188,9 +188,10 @@ public static class Scenes
         example.joystick = stick;
     }
 
-    static GameObject Make(string name, float x = 0, float y = 0, GameObject parent = null, string tag = "Untagged")
+    static GameObject Make(string name, float x = 0, float y = 0, GameObject parent = null, string tag = "Untagged", bool ui = false)
     {
         var go = new GameObject(name) { tag = tag };
+        if (ui) go.AddComponent<RectTransform>();
         go.transform.position = new Vector3(x, y);
         go.transform.parent = parent?.transform;
         return go;
@@ -228,14 +229,7 @@ public static class Scenes
     }
 
     // UI elements stand at screen pixels.
-    static GameObject Ui(string name, GameObject parent = null, float x = 960, float y = 540)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        go.transform.position = new Vector3(x, y);
-        go.transform.parent = parent?.transform;
-        return go;
-    }
+    static GameObject Ui(string name, GameObject parent = null, float x = 960, float y = 540) => Make(name, x, y, parent, ui: true);
 
     static Text Label(string name, GameObject parent = null) => Ui(name, parent).AddComponent<Text>();
 

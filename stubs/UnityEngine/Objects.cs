@@ -59,7 +59,6 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Live => Engine.objects.Where(g => g.activeInHierarchy);
 
         public GameObject gameObject => this;
-        public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => active = value;
@@ -164,7 +163,6 @@ namespace UnityEngine
         public Quaternion rotation { get => Quaternion.Euler(0, 0, angle); set => Turn(worldPosition, value.eulerAngles.z - angle); }
         public Vector3 eulerAngles => new Vector3(0, 0, angle);
         public Vector3 right => rotation * new Vector3(1, 0, 0);
-        public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => new Vector3(0, 0, 1);
         public int childCount => children.Count;
 

@@ -226,9 +226,7 @@ public class JobTests : Play
     public void J14_AWatchedAdGivesALifeAndDestroysAlienShips()
     {
         Game();
-        Kill();
-        Run("wait 0.6");
-        Kill();
+        LoseBothLives();
         Run("wait 0.02");
         Assert.Contains("panel AskForAdLayout", Show());
         var alien = Place(alienPrefab, 5, 4);
@@ -250,9 +248,7 @@ public class JobTests : Play
         Game();
         Events.AddCoins(30);
         Events.Score(20);
-        Kill();
-        Run("wait 0.6");
-        Kill();
+        LoseBothLives();
         Run("press AdsController.ShowRewardedAd", "ad finished", "wait 0.6");
         Kill();
         Run("wait 0.02");

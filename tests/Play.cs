@@ -59,6 +59,14 @@ public abstract class Play
 
     protected static void Kill() => Player.GetComponent<PlayerController>().PerformDamage(1);
 
+    // The first life, the respawn, then the last life.
+    protected static void LoseBothLives()
+    {
+        Kill();
+        Run("wait 0.6");
+        Kill();
+    }
+
     protected GameObject EnemyBullet => alienPrefab.transform.GetChild(0).GetComponent<AlienGunController>().Projectile;
 
     // A released touch at screen pixels x, y, and time for the bullets to fly.

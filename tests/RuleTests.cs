@@ -74,9 +74,7 @@ public class RuleTests : Play
     public void TheAdIsOfferedOnceAGame()
     {
         Game();
-        Kill();
-        Run("wait 0.6");
-        Kill();
+        LoseBothLives();
         Run("press AdsController.ShowRewardedAd", "ad finished", "wait 0.6");
         Kill();
         var shown = Run("wait 0.6", "show");

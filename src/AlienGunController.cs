@@ -35,6 +35,7 @@ public class AlienGunController : MonoBehaviour
     // Start shooting when visible
     private void OnBecameVisible()
     {
+        CancelInvoke(); // Drop the shot that Start scheduled, so only one chain runs
         Invoke("Shoot", ShootInterval); // Invoke shooting
     }
 }

@@ -13,6 +13,7 @@ public class AlienShipController : MonoBehaviour
     private GameObject player; // Player variable
     private bool isWrapingX; // Is wrapping X?
     private bool isWrapingY; // Is wrapping Y?
+    private bool isDestroyed; // Is destroyed?
 
     // Start is called before the first frame update
     void Start()
@@ -106,6 +107,12 @@ public class AlienShipController : MonoBehaviour
     // Score the ship, explode and destroy it
     public void DestroyThisShip()
     {
+        // A second hit before the ship is gone, such as two bullets at once, scores nothing more.
+        if (isDestroyed)
+        {
+            return;
+        }
+        isDestroyed = true;
         // Any caller destroys the ship through here, so every kill, including by black hole or ad
         // reward, adds ScoreAmount.
         EventsController Event = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Find the event-controller

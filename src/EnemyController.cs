@@ -77,11 +77,14 @@ public class EnemyController : MonoBehaviour
     // Perform damage over the enemy
     public void PerformDamage(float Damage)
     {
+        // A killed enemy is already fragmenting; later hits change nothing.
+        if (HP <= 0)
+        {
+            return;
+        }
         HP -= Damage; // Reduce the HP
         if (HP <= 0)
         {
-            // HP can keep dropping below zero on later hits, and each of those hits starts another
-            // coroutine.
             StartCoroutine(fragmentAndDestroy()); // Fragment the object
         }
         else

@@ -49,15 +49,18 @@ public class PlayerController : MonoBehaviour {
     }
 
     void FixedUpdate() {
-        // Steering and shooting are skipped while the game is paused (timeScale 0).
+        // Steering is skipped while the game is paused (timeScale 0).
         if (Time.timeScale > 0) {
             rigidBody.velocity = new Vector3 (joystick.Horizontal, joystick.Vertical) * MoveSpeed;
-            RotateAndShoot ();
         }
     }
 
     private void Update(){
         ScreenWrap ();
+        // Touches change once a frame, so aiming and shooting run here; both are skipped while paused.
+        if (Time.timeScale > 0) {
+            RotateAndShoot ();
+        }
     }
     /// <summary>
     /// Wrapping fires only once per trip off-screen. The flags clear as soon as any renderer is
@@ -77,14 +80,15 @@ public class PlayerController : MonoBehaviour {
         }
         
         Vector3 newPosition = transform.position;
+        Vector3 viewportPosition = Camera.main.WorldToViewportPoint (newPosition);
         
-        if (newPosition.x > 0.5 || newPosition.x < 0) {
+        if (viewportPosition.x > 1 || viewportPosition.x < 0) {
             // Mirrors through the origin, e.g. x = 6 becomes -6.
             newPosition.x = -newPosition.x;
             isWrapingX = true;
         }
         
-        if (newPosition.y > 0.5 || newPosition.y < 0){
+        if (viewportPosition.y > 1 || viewportPosition.y < 0){
             newPosition.y = -newPosition.y;
             isWrapingX = true;
         }
@@ -160,6 +164,10 @@ public class PlayerController : MonoBehaviour {
     
     // DAMAGE AND DESTROYED
     public void PerformDamage(float Damage){
+        // A destroyed ship takes no more damage, so it costs one life only.
+        if (Hp <= 0) {
+            return;
+        }
         Hp -= Damage;
         
         if (Hp <= 0) {

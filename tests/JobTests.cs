@@ -104,9 +104,9 @@ public class JobTests : Play
         Assert.Equal(5.7f, ship.GetComponent<Rigidbody2D>().velocity.x, 0.01f);
         Run("stick up 450 250", "wait 0.1");
         Assert.Equal(0, ship.GetComponent<Rigidbody2D>().velocity.magnitude);
-        ship.transform.position = new Vector3(12, 0);
+        ship.transform.position = new Vector3(12, 2);
         Run("wait 0.1");
-        Assert.Equal(-12, ship.transform.position.x);
+        Assert.Equal(new Vector3(-12, 2), ship.transform.position);
     }
 
     [Fact]
@@ -160,6 +160,11 @@ public class JobTests : Play
         Assert.Contains("object Explosion(Clone)", shown);
         Assert.DoesNotContain("object Coin", shown);
         Assert.DoesNotContain("Explosion", Run("wait 1", "show"));
+        Game(1);
+        Place(enemyPrefab, 2.5f, 0);
+        Fire(1900, 540);
+        Assert.Equal(2, All("Enemy").Length);
+        Assert.Contains("text ScoreText: 000005", Show());
     }
 
     [Fact]
@@ -198,7 +203,11 @@ public class JobTests : Play
         Run("wait 3.1");
         Assert.Empty(All("EnemyBullet"));
         Run("wait 0.12");
-        Assert.NotEmpty(All("EnemyBullet"));
+        Assert.Single(All("EnemyBullet"));
+        Game(1);
+        Place(alienPrefab, 2.5f, 0);
+        Fire(1900, 540);
+        Assert.Contains("text ScoreText: 000025", Show());
     }
 
     [Fact]
@@ -209,11 +218,12 @@ public class JobTests : Play
         ship.GetComponent<PlayerController>().ActivateShield();
         var shield = GameObject.FindGameObjectWithTag("Shield");
         Object.Instantiate(EnemyBullet, new Vector3(0, 0.3f), Quaternion.identity);
+        Object.Instantiate(EnemyBullet, new Vector3(0, -0.3f), Quaternion.identity);
         Run("wait 0.02");
         Assert.True(ship == null && shield == null);
         Assert.Contains("text LivesText: x0", Show());
         Assert.Contains("object Explosion(Clone)", Show());
-        Run("wait 0.6");
+        Assert.DoesNotContain("AskForAdLayout", Run("wait 0.6", "show"));
         ship = Player;
         Run("wait 2.1");
         var enemy = Place(enemyPrefab, 1, 0);

@@ -297,6 +297,13 @@ namespace UnityEngine
             return new Vector3(at.x + (position.x / Screen.width * 2 - 1) * HalfWidth, at.y + (position.y / Screen.height * 2 - 1) * orthographicSize, at.z + position.z);
         }
 
+        // (0, 0) is the view's bottom left, (1, 1) its top right; z is the distance from the camera.
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var at = transform.position;
+            return new Vector3((position.x - at.x) / HalfWidth / 2 + 0.5f, (position.y - at.y) / orthographicSize / 2 + 0.5f, position.z - at.z);
+        }
+
         internal bool Sees(Vector3 point) => Mathf.Abs(point.x - transform.position.x) <= HalfWidth && Mathf.Abs(point.y - transform.position.y) <= orthographicSize;
     }
 

@@ -304,7 +304,11 @@ namespace UnityEngine
             return new Vector3((position.x - at.x) / HalfWidth / 2 + 0.5f, (position.y - at.y) / orthographicSize / 2 + 0.5f, position.z - at.z);
         }
 
-        internal bool Sees(Vector3 point) => Mathf.Abs(point.x - transform.position.x) <= HalfWidth && Mathf.Abs(point.y - transform.position.y) <= orthographicSize;
+        internal bool Sees(Vector3 point)
+        {
+            var viewport = WorldToViewportPoint(point);
+            return viewport.x >= 0 && viewport.x <= 1 && viewport.y >= 0 && viewport.y <= 1;
+        }
     }
 
     public static class Screen

@@ -168,20 +168,20 @@ public class EventSystemMainMenu : MonoBehaviour
             shipDataString = "0:True:0,1:False:1500,2:False:2500";
         }
         string[] formatedShipsInfo = shipDataString.Split (',');
-        int counter = 0;
+        int index = 0;
         Ship information;
 
         foreach (string d in formatedShipsInfo)
         {
             string[] info = d.Split (':');
-            counter = int.Parse (info[0]);
+            index = int.Parse (info[0]);
             information = new Ship ();
-            information.shipIndex = counter;
+            information.shipIndex = index;
             information.purchased = (info[1] == "True") ? true : false;
             information.price = (int.Parse (info[2]));
 
             // Entries are placed by their saved index, not by their order in the string.
-            shipsInfo.SetValue (information, counter);
+            shipsInfo.SetValue (information, index);
         }
     }
 

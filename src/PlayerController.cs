@@ -142,9 +142,9 @@ public class PlayerController : MonoBehaviour {
     
     // ROTATE PLAYER
     private void Rotate(Vector3 point){
-        Vector3 playerPosition = Camera.main.ScreenToWorldPoint (point);
+        Vector3 targetPosition = Camera.main.ScreenToWorldPoint (point);
         
-        float angle = FindTheAngle (transform.position, playerPosition);
+        float angle = FindTheAngle (transform.position, targetPosition);
         
         transform.rotation = Quaternion.Euler (new Vector3 (0, 0, angle + Offset));
     }

@@ -115,8 +115,8 @@ public class AlienShipController : MonoBehaviour
         isDestroyed = true;
         // Any caller destroys the ship through here, so every kill, including by black hole or ad
         // reward, adds ScoreAmount.
-        EventsController Event = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Find the event-controller
-        Event.Score(ScoreAmount); // Update the UI
+        EventsController eventsController = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Find the event-controller
+        eventsController.Score(ScoreAmount); // Update the UI
         Instantiate(Explosion, transform.position, Quaternion.identity); // Instatiate the explosion
         Destroy(gameObject); // Destroy
     }

@@ -31,9 +31,9 @@ public class CoinController : MonoBehaviour
         if (transform.position == target)
         {
             GetComponent<AudioSource>().Stop(); // Stop the sound
-            EventsController Event = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Get the event-controller
+            EventsController eventsController = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Get the event-controller
             // Each collected coin is worth 2 in this game's count.
-            Event.AddCoins(2); // Add 2 coins
+            eventsController.AddCoins(2); // Add 2 coins
             Destroy(gameObject); // Destroy
         }
     }

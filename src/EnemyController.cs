@@ -132,13 +132,13 @@ public class EnemyController : MonoBehaviour
             }
         }
 
-        EventsController Event = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Find the event-controller
+        EventsController eventsController = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Find the event-controller
         // A coin drops when the score passes the current threshold, after which the threshold
         // rises by CoinInterval.
-        if (Event.GetScore() > Event.GetCoinFlag()) // Check if score conditions a coin
+        if (eventsController.GetScore() > eventsController.GetCoinFlag()) // Check if score conditions a coin
         {
             Instantiate(Coin, transform.position, Quaternion.identity); // Instantiate the coin
-            Event.SetCoinFlag(); // Medify the flag
+            eventsController.SetCoinFlag(); // Medify the flag
         }
 
         // Explode also adds ScoreAmount, so a kill scores after the coin check.
@@ -148,8 +148,8 @@ public class EnemyController : MonoBehaviour
     // Destroy the enemy
     public void Explode()
     {
-        EventsController Event = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Get the event-controller
-        Event.Score(ScoreAmount); // Update the score
+        EventsController eventsController = GameObject.FindGameObjectWithTag("GameController").GetComponent<EventsController>(); // Get the event-controller
+        eventsController.Score(ScoreAmount); // Update the score
         Instantiate(Explosion, transform.position, Quaternion.identity); // Instantiate the explosion
         Destroy(gameObject); // Destroy
     }

@@ -64,7 +64,7 @@ public class EventSystemMainMenu : MonoBehaviour
         // Destroy the actual ship
         if (currentShip != null)
         {
-            Destroy(currentShip.gameObject);
+            Destroy(currentShip);
             currentShip = null;
         }
         // Ships and shipsInfo share indices, so both must have the same length.
@@ -88,8 +88,7 @@ public class EventSystemMainMenu : MonoBehaviour
         }
 
         // Purchase
-        int index = selectedShip;
-        Ship ship = shipsInfo[index];
+        Ship ship = shipsInfo[selectedShip];
         if (ship.purchased)
         {
             PlayButton.SetActive(true); // Show play-button
@@ -177,8 +176,8 @@ public class EventSystemMainMenu : MonoBehaviour
             index = int.Parse (info[0]);
             information = new Ship ();
             information.shipIndex = index;
-            information.purchased = (info[1] == "True") ? true : false;
-            information.price = (int.Parse (info[2]));
+            information.purchased = info[1] == "True";
+            information.price = int.Parse (info[2]);
 
             // Entries are placed by their saved index, not by their order in the string.
             shipsInfo.SetValue (information, index);

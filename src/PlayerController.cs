@@ -201,7 +201,7 @@ public class PlayerController : MonoBehaviour {
     /// </summary>
     private void DestroyGameObject(){
         if (_shield != null) {
-            Destroy(_shield.gameObject);   
+            Destroy(_shield);   
         }
         
         Instantiate (Explosion, transform.position, Quaternion.identity);

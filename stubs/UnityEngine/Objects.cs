@@ -58,7 +58,6 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live => Engine.objects.Where(g => g.activeInHierarchy);
 
-        public GameObject gameObject => this;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => active = value;

@@ -291,8 +291,8 @@ public class EventsController : MonoBehaviour
         if (player != null)
         {
             player.transform.GetComponent<PlayerController>().SuperAttack(); // Request player's super-attack
-            // The button gets a 35 second cooldown only when a player exists to use the attack.
-            GameObject.FindGameObjectWithTag("SuperButton").GetComponent<SuperAttackController>().ChargeSuperAttack(35f); // Put SuperButton on cooldown
+            // The button cools down for the ship's SuperReloadTime only when a player exists to use the attack.
+            GameObject.FindGameObjectWithTag("SuperButton").GetComponent<SuperAttackController>().ChargeSuperAttack(player.GetComponent<PlayerController>().SuperReloadTime); // Put SuperButton on cooldown
         }
     }
 }

@@ -21,6 +21,6 @@ public class BulletStormGunController : MonoBehaviour
     // Handle the invokes
     void OnDestroy()
     {
-        CancelInvoke(); // Cancel date the invokes
+        CancelInvoke(); // Cancel the invokes
     }
 }

@@ -157,7 +157,7 @@ public class PlayerController : MonoBehaviour {
         var dx = a.x - b.x;
         var dy = a.y - b.y;
         var theta = Mathf.Atan2 (dy, dx);
-        theta *= 180 / Mathf.PI;
+        theta *= Mathf.Rad2Deg;
         
         return theta;
     }

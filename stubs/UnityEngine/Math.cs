@@ -78,7 +78,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = MathF.PI;
         public const float Rad2Deg = 180f / MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
 

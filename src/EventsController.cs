@@ -290,9 +290,10 @@ public class EventsController : MonoBehaviour
         GameObject player = GameObject.FindGameObjectWithTag("Player"); // Find the plaer
         if (player != null)
         {
-            player.transform.GetComponent<PlayerController>().SuperAttack(); // Request player's super-attack
+            PlayerController playerController = player.transform.GetComponent<PlayerController>(); // Get the player's controller
+            playerController.SuperAttack(); // Request player's super-attack
             // The button cools down for the ship's SuperReloadTime only when a player exists to use the attack.
-            GameObject.FindGameObjectWithTag("SuperButton").GetComponent<SuperAttackController>().ChargeSuperAttack(player.GetComponent<PlayerController>().SuperReloadTime); // Put SuperButton on cooldown
+            GameObject.FindGameObjectWithTag("SuperButton").GetComponent<SuperAttackController>().ChargeSuperAttack(playerController.SuperReloadTime); // Put SuperButton on cooldown
         }
     }
 }
